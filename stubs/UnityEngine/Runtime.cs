@@ -30,7 +30,7 @@ namespace UnityEngine
         public static int FrameCount { get; private set; }
 
         /// <summary>The project's layer names by number (Project Settings, Tags and Layers).</summary>
-        public static readonly string[] Layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
+        public static readonly string[] Layers = new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" }.Concat(new string[26]).ToArray();
 
         /// <summary>The folder of PlayerPrefs and SaveData; GAME_SAVE_DIR or saves/ beside the program.</summary>
         public static string SaveFolder
