@@ -90,7 +90,7 @@ public class DescriptSummary : MonoBehaviour
 			{
 				if(descriptDate[i] == DesMana.idRef)
 				{
-					if(descriptDate[i] == 0) { DesMana.existRef= false; }
+					if(descriptDate[i + 1] == 1) { DesMana.existRef= false; }
 					else { DesMana.existRef = true; }
 					break;
 				}

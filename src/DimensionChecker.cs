@@ -11,7 +11,8 @@ public class DimensionChecker : MonoBehaviour
 	// Start is called before the first frame update
     void Start()
     {
-        
+        systemManager = GameObject.Find("SystemManager");
+        dimensionManagement = systemManager.GetComponent<DimensionManagement>();
     }
 
     // Update is called once per frame

@@ -21,6 +21,7 @@ public class SavingSystem : MonoBehaviour
     private AroundNpcDetection aroundNpcDetection;
     private SoundEffectManagement soundEffectManagement;
     private RealizeManagement realizeManagement;
+    private DescriptSummary descriptSummary;
 
     private int saveCheck;
     void Awake()
@@ -41,6 +42,7 @@ public class SavingSystem : MonoBehaviour
         aroundNpcDetection = GetComponent<AroundNpcDetection>();
         soundEffectManagement = GameObject.Find("SoundEffectSpeaker").GetComponent<SoundEffectManagement>();
         realizeManagement = GetComponent<RealizeManagement>();
+        descriptSummary = GetComponent<DescriptSummary>();
         saveStay = 0;
         // Reset runs in Awake so every component is initialised before Start loads saved data over
         // it.
@@ -108,6 +110,7 @@ public class SavingSystem : MonoBehaviour
         naviAssistManagement.NaviSave();
         historyManagement.HistorySave();
         realizeManagement.RealizeSave();
+        descriptSummary.descriptDateSave();
         // Flushes to disk so the save survives a crash or quit.
         PlayerPrefs.Save();
         saveStay = 0;
@@ -126,6 +129,7 @@ public class SavingSystem : MonoBehaviour
         naviAssistManagement.NaviLoad();
         historyManagement.HistoryLoad();
         realizeManagement.RealizeLoad();
+        descriptSummary.descriptDateLoad();
     }
     public void DataLoading_Re()
     {
@@ -146,6 +150,7 @@ public class SavingSystem : MonoBehaviour
         itemDateLoad.ItemDateSetUp();
         fadeFilter.FadeFirstSetup();
         realizeManagement.RealizeReset();
+        descriptSummary.summaryReset();
     }
     public void DataReStart()
     {
