@@ -133,9 +133,14 @@ namespace UnityEngine
             invokes.Add((target, method, time));
         }
 
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
         static void Call(MonoBehaviour mb, string method, params object[] args)
         {
-            MethodInfo info = mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (!methods.TryGetValue((mb.GetType(), method), out MethodInfo info))
+            {
+                methods[(mb.GetType(), method)] = info = mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
             if (info == null) { return; }
             try { info.Invoke(mb, info.GetParameters().Length == 0 ? null : args); }
             catch (TargetInvocationException e) { LogException(e.InnerException); }
