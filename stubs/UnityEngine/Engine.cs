@@ -144,7 +144,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; } = new Material();
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public Material material { get { return sharedMaterial; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -160,7 +160,7 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
     }
 
-    public enum TextAnchor { UpperLeft, MiddleCenter }
+    public enum TextAnchor { MiddleCenter }
 
     [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component

@@ -82,8 +82,6 @@ namespace UnityEngine
             axis = axis * (1f / axis.magnitude);
             return AngleAxis((float)Math.Acos(Math.Clamp(cos, -1f, 1f)), axis.x, axis.y, axis.z);
         }
-
-        public override string ToString() { return $"({x:F3}, {y:F3}, {z:F3}, {w:F3})"; }
     }
 
     public struct Color
@@ -93,7 +91,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color white { get { return new Color(1, 1, 1); } }
-        public override string ToString() { return $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})"; }
     }
 
     public struct Color32

@@ -15,8 +15,6 @@ namespace UnityEngine
         {
             return Runtime.Components.OfType<T>().Where(c => (c as Component).gameObject.activeInHierarchy).ToArray();
         }
-
-        public override string ToString() { return name; }
     }
 
     public class GameObject : Object
@@ -38,7 +36,6 @@ namespace UnityEngine
             Runtime.Objects.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelf_; } }
         public bool activeInHierarchy
         {
@@ -111,7 +108,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }

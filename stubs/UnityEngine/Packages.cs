@@ -51,7 +51,7 @@ namespace UnityStandardAssets.ImageEffects
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { Left, Center }
+    public enum TextAlignmentOptions { Center }
 
     public class TextMeshPro : MonoBehaviour
     {
