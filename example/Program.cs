@@ -67,6 +67,10 @@ public static class Program
         {
             Console.WriteLine($"  fade {fade.name}: fill {fade.fillAmount:F2}, alpha {fade.color.a:F2}");
         }
+        foreach (Image image in Shown<Image>().Where(i => i.enabled && i.sprite != null && i.color.a > 0))
+        {
+            Console.WriteLine($"  image {image.name}: {image.sprite.name}");
+        }
         foreach (SpriteRenderer sprite in Shown<SpriteRenderer>().Where(s => s.enabled && s.sprite != null && s.color.a > 0))
         {
             Console.WriteLine($"  sprite {sprite.name}: {sprite.sprite.name} at {sprite.transform.position}");

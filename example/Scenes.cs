@@ -87,6 +87,8 @@ public static class Scenes
         GameObject navigation = Menu("NavigationWindow", "", "", "", "", "");
         GameObject select = Menu("SelectCheckWindow", "", "");
         GameObject history = Menu("HistroryWindow", "", "", "", "", "");
+        Image introduceImageWindow = Window("IntroduceImageWindow").GetComponent<Image>();
+        introduceImageWindow.color = new Color(1, 1, 1, 0);
 
         GameObject system = Make("SystemManager");
         foreach (System.Type type in new[] { typeof(AroundNpcDetection), typeof(InputManager), typeof(FlgManagement), typeof(DimensionManagement) })
@@ -115,7 +117,9 @@ public static class Scenes
             ("historyDesctriptionWindow", historyDescriptionWindow),
             ("uiTexture", Sprites("window_real", "window_dream", "window_digital")),
             ("trueSelectText", Labels(select)[0]),
-            ("falseSelectText", Labels(select)[1]));
+            ("falseSelectText", Labels(select)[1]),
+            ("introduceImageWindow", introduceImageWindow),
+            ("introdceImages", Sprites("introduce_dimensions")));
         foreach (System.Type type in new[] { typeof(ItemStocker), typeof(ItemActionManager), typeof(ItemDateLoad), typeof(HistoryManagement),
             typeof(EventActions), typeof(EventSeparation), typeof(NaviAssistManagement), typeof(ColorManagement), typeof(TimeManagement) })
         {

@@ -82,9 +82,12 @@ public class MainTests : Play
         NewGame();
         Assert.Equal(1, Tutorial);
         Assert.Equal(2, Npc(1001).flgRef);
+        Image picture = GameObject.Find("IntroduceImageWindow").GetComponent<Image>();
+        Assert.Equal(0, picture.color.a);
         Press(KeyCode.Z, 100);
+        Assert.Equal(("この世界には三つの次元がある。", "introduce_dimensions", 1f), (Shown("TalkText"), picture.sprite.name, picture.color.a));
         Press(KeyCode.Z, 100);
-        Assert.Equal("あの子が何か持っているみたい。", Shown("TalkText"));
+        Assert.Equal(("あの子が何か持っているみたい。", 0f), (Shown("TalkText"), picture.color.a));
         Assert.Equal(Position("Girl"), Position("CameraTarget"));
         Assert.True(GameObject.Find("Girl").transform.Find("SpriteMask").gameObject.activeSelf);
         Talk();
