@@ -311,6 +311,10 @@ public class AroundNpcDetection : MonoBehaviour
                 npcStates.RemoveAt(i);
                 npcColliders.RemoveAt(i);
                 ballManagements_npc.RemoveAt(i);
+                // Stored indexes at or after the removed npc move down with the lists, so they stay
+                // inside them.
+                if (targetListNum >= i && targetListNum > 0) { targetListNum--; }
+                if (ballTargetNpcNum >= i && ballTargetNpcNum > 0) { ballTargetNpcNum--; }
             }
         }
         npcs = numAftrNpcs.ToArray();

@@ -103,7 +103,7 @@ public class CameraMoveScript : MonoBehaviour
                 npcSummaryStates.NpcStatesPartRef(Id).CameraTargetAction(colorManagement.ColorReturn(4));
                 // Clears the navigation effect of the previous npc target before switching; a
                 // value of 0 means no target.
-                if (targetId != 0)
+                if (targetId != 0 && targetType == 1 && targetId != Id)
                 {
                     npcSummaryStates.NpcStatesPartRef(targetId).NavigationEffectClose();
                 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
+using System.Globalization;
 
 
 public class EventActions : MonoBehaviour
@@ -242,7 +243,7 @@ public class EventActions : MonoBehaviour
         // "1051.5" moves to target 05 with speed 1.5.
         if (checkData.Length > 3)
         {
-            cameraMoveScript.moveSpeedChange(float.Parse(checkData.Substring(3)));
+            cameraMoveScript.moveSpeedChange(float.Parse(checkData.Substring(3), CultureInfo.InvariantCulture));
 
         }
 
@@ -298,12 +299,12 @@ public class EventActions : MonoBehaviour
         if(targetPattern_Ball == 0)
         {
             //NPCの場合
-            aroundNpcDetection.BallPartOpen(npcId,int.Parse(parameter.Substring(1, 2)), int.Parse(parameter.Substring(2, 2)));
+            aroundNpcDetection.BallPartOpen(npcId,int.Parse(parameter.Substring(1, 2)), int.Parse(parameter.Substring(3, 2)));
         }
         else
         {
             //PLAYERの場合
-            realizeManagement.ballOpen_Player(int.Parse(parameter.Substring(1, 2)), int.Parse(parameter.Substring(2, 2)));
+            realizeManagement.ballOpen_Player(int.Parse(parameter.Substring(1, 2)), int.Parse(parameter.Substring(3, 2)));
         }
 
         

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Routes scripted event strings to actions by their code.
@@ -211,15 +212,15 @@ public class EventSeparation : MonoBehaviour
     //int型を返す
     int IntParameter(string date)
     {
-        // Throws on a missing or non-numeric argument; float.Parse follows the current culture's
-        // decimal separator.
+        // Throws on a missing or non-numeric argument; float.Parse reads a dot as the decimal
+        // separator whatever the machine's culture.
         return int.Parse(date.Substring(3));
     }
 
     //float型を返す
     float FloatParameter(string date)
     {
-        return float.Parse(date.Substring(3));
+        return float.Parse(date.Substring(3), CultureInfo.InvariantCulture);
     }
 
     

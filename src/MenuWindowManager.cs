@@ -20,8 +20,8 @@ public class MenuWindowManager : MonoBehaviour
     private int itemPageNum;
     private int historyPageNum;
     /// <summary>
-    /// Row to restore when returning to the main window. It is overwritten at the start of every
-    /// MenuAction call, not only for main-window choices.
+    /// Row to restore when returning to the main window. It is set by MenuAction for main-window
+    /// choices only.
     /// </summary>
     private int menuCommandLog;
     /// <summary>
@@ -204,7 +204,7 @@ public class MenuWindowManager : MonoBehaviour
                     menuMode--;
                     break;
                 case 2:
-                    selectMode = itemLog;
+                    selectMode = itemLog - itemPageNum * 5;
                     menuWindows[menuMode].SetActive(false);
 
                     menuMode--;
@@ -265,7 +265,7 @@ public class MenuWindowManager : MonoBehaviour
     public void MenuAction()
     {
 
-        menuCommandLog = selectMode;
+        if (menuMode == 0) { menuCommandLog = selectMode; }
         switch (menuMode)
         {
             case 0:
@@ -317,7 +317,7 @@ public class MenuWindowManager : MonoBehaviour
                         if (historyManagement.HistroryExistCheck())
                         {
 
-
+                            SelectLog();
                             selectMode = 0;
                             soundEffectManagement.SoundEffectPlay(5);
                             descriptionWindow.SetActive(false);
@@ -326,7 +326,6 @@ public class MenuWindowManager : MonoBehaviour
                             historyReLoad();
                             historyDesctriptionWindow.SetActive(true);
                             menuWindows[5].SetActive(true);
-                            SelectLog();
                         }
                         else
                         {
@@ -356,11 +355,11 @@ public class MenuWindowManager : MonoBehaviour
                         soundEffectManagement.SoundEffectPlay(5);
                         trueSelectText.text = "次元を閉じる。";
                         falseSelectText.text = "まだ物語を続ける。";
+                        SelectLog();
                         menuMode = 4;
                         selectMode = 0;
                         selectType = 0;
                         menuWindows[4].SetActive(true);
-                        SelectLog();
                         break;
                 }
                 CommandNameReLoad();
@@ -460,6 +459,7 @@ public class MenuWindowManager : MonoBehaviour
                                 eventActions.OtherFlgChange(npcSummaryStates.NpcStatesPartRef(itemStocker.itemStockRef[itemLog].ItemIdRef).BreakDateRef);
                                 naviAssistManagement.NavigationStop();
                                 itemStocker.itemStockRef.RemoveAt(itemLog);
+                                itemPageNum = Math.Min(itemPageNum, (itemStocker.itemStockRef.Count - 1) / 5);
                                 textViewManagement.textStorageRef = t;
                                 foreach (GameObject g in menuWindows)
                                 {
@@ -519,8 +519,9 @@ public class MenuWindowManager : MonoBehaviour
                         break;
                     case 3:
 
-                        // A first connected id of 0 means the item has no related NPCs.
-                        if(itemStocker.itemStockRef[itemLog].ConnectNpcIdRef[0] != 0)
+                        // A first connected id of 0 means the item has no related NPCs; related NPCs
+                        // that are all absent list nothing either.
+                        if(itemStocker.itemStockRef[itemLog].ConnectNpcIdRef[0] != 0 && Array.Exists(itemStocker.itemStockRef[itemLog].ConnectNpcIdRef, aroundNpcDetection.NpcExistCheck))
                         {
                             NaviNpcReLoad();
                             foreach (GameObject g in menuWindows)
@@ -530,9 +531,9 @@ public class MenuWindowManager : MonoBehaviour
                                     g.SetActive(false);
                                 }
                             }
-                            // Rows equal connected NPCs minus absent ones. For example, 4
-                            // connected with 1 absent gives 3. NaviNpcReLoad lists at most 5 rows.
-                            cursorMoveRange[3] = itemStocker.itemStockRef[itemLog].ConnectNpcIdRef.Length - naviBackNums.Count;
+                            // Rows equal the present NPCs that NaviNpcReLoad listed, at most 5. For
+                            // example, 4 connected with 1 absent gives 3.
+                            cursorMoveRange[3] = existNaviObjNums.Count;
                             itemTextWindow.SetActive(false);
                             menuWindows[3].SetActive(true);
                             itemActionlog = selectMode;
@@ -556,7 +557,7 @@ public class MenuWindowManager : MonoBehaviour
                 if (naviAssistManagement.NaviNpcIdRef == itemStocker.itemStockRef[itemLog].ConnectNpcIdRef[existNaviObjNums[selectMode]])
                 {
                     naviAssistManagement.NavigationStop();
-                    npcNameText[selectMode].text = npcSummaryStates.NpcStatesPartRef(itemStocker.itemStockRef[itemLog].ConnectNpcIdRef[existNaviObjNums[selectMode]]).NpcNameRef;
+                    NaviNpcReLoad();
                 }
                 else
                 {
@@ -679,6 +680,8 @@ public class MenuWindowManager : MonoBehaviour
             historyPageNum++;
             historyReLoad();
         }
+        // A last page of history may have fewer rows than the row the cursor was on.
+        selectMode = Math.Min(selectMode, cursorMoveRange[menuMode] - 1);
         Select();
     }
 
@@ -749,6 +752,8 @@ public class MenuWindowManager : MonoBehaviour
         }
         else if (menuMode == 1)
         {
+            // A last page may have fewer rows than the row the cursor was on.
+            selectMode = Math.Min(selectMode, cursorMoveRange[1] - 1);
             itemText.text = itemStocker.ItemSentenceRef(selectMode + itemPageNum * 5);
         }
         // Total pages round up. For example, 12 items give (11 / 5) + 1 = 3 pages, and 0 items

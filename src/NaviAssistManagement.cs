@@ -25,7 +25,7 @@ public class NaviAssistManagement : MonoBehaviour
         {
             // Dropping to Vector2 discards depth so the rotation stays in the 2D plane; the
             // position is captured once at NavigationStart, so a moving character is not followed.
-            Vector2 diff = naviCursor.transform.position - naviNpcPos;
+            Vector2 diff = naviNpcPos - naviCursor.transform.position;
             naviCursor.transform.rotation = Quaternion.FromToRotation(Vector3.up, diff);
         }
         // Id 0 means no target; hiding is based on the character's live position, unlike the arrow

@@ -4,6 +4,7 @@ using UnityEngine;
 using NpcCore;
 using System.Linq;
 using System;
+using System.Globalization;
 using UnityEngine.PlayerLoop;
 
 /// <summary>
@@ -250,7 +251,7 @@ public class NpcStates : MonoBehaviour
 					float result = 0;
 					// An empty or non-numeric coordinate becomes 9999, which PosChange treats as
 					// no move.
-					if (!float.TryParse(value, out result)) { result = 9999; }
+					if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result)) { result = 9999; }
 					return result;
 				});
 
@@ -258,7 +259,7 @@ public class NpcStates : MonoBehaviour
 				posData_Y = Array.ConvertAll(positions_Y, value =>
 				{
 					float result = 0;
-					if (!float.TryParse(value, out result)) { result = 9999; }
+					if (!float.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out result)) { result = 9999; }
 					return result;
 				});
 
@@ -335,18 +336,18 @@ public class NpcStates : MonoBehaviour
 	public void SpriteChange_Direction(float playerX, float playerY)
 	{
 		// With three direction sprites, a left-facing pose is made by turning 180 degrees on Y.
-		// Rotate adds to the current rotation, and the zero rotations leave it unchanged.
+		// The other poses set the rotation back to none.
 		if(playerX < transform.position.x)
 		{
 			if(directionSprites.Length == 3)
 			{
-				transform.Rotate(new Vector3(0,180f,0));
+				transform.rotation = Quaternion.Euler(0,180f,0);
 				spriteRenderer.sprite = directionSprites[1];
 			}
 			else
 			{
 				//回転リセット
-				transform.Rotate(new Vector3(0,0,0));
+				transform.rotation = Quaternion.identity;
 
 				//スプライトを引っ張ってくる
 				//左方向に当てるスプライト
@@ -358,7 +359,7 @@ public class NpcStates : MonoBehaviour
 			if (directionSprites.Length == 3)
 			{
 				//回転リセット
-				transform.Rotate(new Vector3(0,0,0));
+				transform.rotation = Quaternion.identity;
 
 				//スプライトを引っ張ってくる
 				spriteRenderer.sprite = directionSprites[1];
@@ -366,7 +367,7 @@ public class NpcStates : MonoBehaviour
 			else
 			{
 				//回転リセット
-				transform.Rotate(new Vector3(0,0,0));
+				transform.rotation = Quaternion.identity;
 
 				//スプライトを引っ張ってくる
 				spriteRenderer.sprite = directionSprites[1];
@@ -380,7 +381,7 @@ public class NpcStates : MonoBehaviour
 			if(playerY < transform.position.y - (transform.localScale.y / 4))
 			{
 				//回転リセット
-				transform.Rotate(new Vector3(0, 0, 0));
+				transform.rotation = Quaternion.identity;
 				spriteRenderer.sprite = directionSprites[0];
 			}
 		}
@@ -389,7 +390,7 @@ public class NpcStates : MonoBehaviour
 			if (playerY > transform.position.y + (transform.localScale.y / 4))
 			{
 				//回転リセット
-				transform.Rotate(new Vector3(0, 0, 0));
+				transform.rotation = Quaternion.identity;
 				if(directionSprites.Length == 3)
 				{
 					spriteRenderer.sprite = directionSprites[2];

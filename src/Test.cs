@@ -31,7 +31,8 @@ public class Test : MonoBehaviour
 			Debug.Log(num);
 		}
 
-		// The TextText added at runtime starts with its serialized fields at their defaults.
+		// The TextText added at runtime has no Text given, so it shows its counter on pp's own Text.
+		pp.AddComponent<UnityEngine.UI.Text>();
 		pp.AddComponent<TextText>();
 	}
 

@@ -12,7 +12,7 @@ public class TextText : MonoBehaviour
 	// Start is called before the first frame update
 	void Start()
     {
-
+		if (text == null) { text = GetComponent<Text>(); }
     }
 
     // Update is called once per frame

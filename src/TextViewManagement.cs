@@ -135,7 +135,8 @@ public class TextViewManagement : MonoBehaviour
             if (textStorage[currentSentenceNum] == string.Empty){
                 currentSentenceNum++;
                 textLoadCheck = 0;
-                SetNextSentence();
+                // An empty last entry ends the conversation.
+                if (currentSentenceNum < textStorage.Length) { SetNextSentence(); } else { TextUpdateFinish(); }
             }else if (textStorage[currentSentenceNum].Substring(0,1) == "!")
             {
                 currentSentence = string.Empty;

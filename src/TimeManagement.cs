@@ -105,7 +105,7 @@ public class TimeManagement : MonoBehaviour
             }
         }else{
             //常に昼
-            daytimeLightCheck = !daytimeLightCheck;
+            daytimeLightCheck = true;
             foreach (var item in daylightRend){
                 item.enabled = true;
             }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -64,6 +65,16 @@ public class MainTests : Play
         Unlock(3);
         Assert.Equal("balloon_notice", BalloonOf("Brei"));
         Assert.Null(BalloonOf("Girl"));
+        Hold(KeyCode.LeftArrow, 24);
+        Hold(KeyCode.UpArrow, 24);
+        for (int i = 0; i < 2; i++)
+        {
+            Press(KeyCode.Z);
+            Talk();
+            Assert.Equal(Quaternion.Euler(0, 180f, 0), GameObject.Find("Brei").transform.rotation);
+        }
+        Hold(KeyCode.DownArrow, 24);
+        Hold(KeyCode.RightArrow, 24);
         Hold(KeyCode.RightArrow, 45);
         Assert.Null(BalloonOf("Brei"));
         Assert.Equal("balloon_talk", BalloonOf("Girl"));
@@ -100,6 +111,22 @@ public class MainTests : Play
         Assert.Equal(1, key.GiveNpcIdRef);
         Assert.Equal(2, Npc(1).flgRef);
         Assert.Contains("[sound] se_item (SoundEffectSpeaker)", Logged());
+
+        // The player's balloon takes its sprite from the last two digits, a dotted speed reads the
+        // same on a machine with a decimal comma, and an empty last entry ends the talk.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            SystemManager<TextViewManagement>().textStorageRef = new[] { "!1610001", "!080.2", "abcde", "" };
+            SystemManager<InputManager>().systemStateRef = 1;
+            SystemManager<TextViewManagement>().ViewStartSetUp();
+            Frames(80);
+            Assert.Equal(("abcde", "balloon_notice"), (Shown("TalkText"), BalloonOf("Player")));
+            Press(KeyCode.Z, 5);
+            Assert.False(Talking);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -89,12 +89,23 @@ public class MenuTests : Play
         Press(KeyCode.X, 2);
         Assert.Equal(Position("Player"), Position("CameraTarget"));
 
-        Press(KeyCode.UpArrow);
-        Press(KeyCode.UpArrow);
+        // Breaking the key loses the girl, listed before the last character whose balloon opened.
+        Press(KeyCode.X);
+        Press(KeyCode.X);
+        Press(KeyCode.X);
+        Press(KeyCode.Space);
+        Hold(KeyCode.LeftArrow, 90);
+        Assert.Equal("balloon_talk", BalloonOf("Noon"));
+        Hold(KeyCode.DownArrow, 24);
+        Press(KeyCode.X);
         Press(KeyCode.Z);
-        Assert.Equal(new[] { "錆びた鍵を壊した。" }, Talk());
+        Press(KeyCode.Z);
+        Choose(1);
+        Assert.Equal(new[] { "溶けた鍵を壊した。" }, Talk());
         Assert.Null(GameObject.Find("Girl"));
         Assert.Empty(SystemManager<ItemStocker>().itemStockRef);
+        Hold(KeyCode.UpArrow, 24);
+        Assert.Equal("balloon_talk", BalloonOf("Noon"));
     }
 
     [Fact]
@@ -131,7 +142,7 @@ public class MenuTests : Play
         Frames(2);
         GameObject cursor = GameObject.Find("NaviCursor");
         Assert.Equal(Position("Player"), (Vector2)cursor.transform.position);
-        Assert.NotEqual(Quaternion.identity, cursor.transform.rotation);
+        Assert.Equal(Quaternion.FromToRotation(Vector3.up, Position("Brei") - Position("Player")), cursor.transform.rotation);
         Hold(KeyCode.UpArrow, 30);
         Assert.False(cursor.activeSelf);
         Hold(KeyCode.DownArrow, 30);
@@ -155,7 +166,7 @@ public class MenuTests : Play
         Press(KeyCode.Z);
         Assert.Null(Shown("SelectCheckWindow0"));
         Assert.Equal("次元を閉じる", Shown("MenuWindow4"));
-        Choose(3);
+        Choose(0);
         Press(KeyCode.Z, 200);
         Assert.Equal("Title", Runtime.SceneName);
     }

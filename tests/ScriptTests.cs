@@ -58,12 +58,8 @@ public class ScriptTests : Play
     {
         GameObject pp = null;
         Scene(o => { pp = new GameObject("pp"); Serialize(o.AddComponent<Test>(), "pp", pp); });
-        List<string> logged = Runtime.Log.ToList();
-        Assert.Equal(new[] { "[scene] Scripts", "a", "b", "c", "0", "11", "22", "1", "1" }, logged.Take(9));
-        Assert.NotNull(pp.GetComponent<TextText>());
-        // The added TextText has no Text given, so its Update throws, as under Unity.
-        Assert.StartsWith("NullReferenceException", logged.Last());
-        Runtime.Log.Clear();
+        Assert.Equal(new[] { "[scene] Scripts", "a", "b", "c", "0", "11", "22", "1", "1" }, Logged());
+        Assert.Equal("100", pp.GetComponent<Text>().text);
     }
 
     [Fact]

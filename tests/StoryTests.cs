@@ -43,6 +43,16 @@ public class StoryTests : Play
         Press(KeyCode.X);
         Assert.Null(Shown("HistroryWindow0"));
         Assert.Equal("まぁ、気になったら開いてみてください。", Shown("DescriptionText"));
+
+        // Six answers: from the fifth row, paging right lands on the second page's only row.
+        PlayerPrefs.SetString("historyData", "1/0/1/1/1/0/1/1/1/0/2/0/");
+        Runtime.Boot("MainGameScene");
+        Frames(1);
+        Press(KeyCode.X);
+        Choose(2);
+        Press(KeyCode.UpArrow);
+        Press(KeyCode.RightArrow);
+        Assert.Equal(("流れるもの", "2 / 2", "砂時計は時間を流す。昼の人はそれを託した。"), (Shown("HistroryWindow0"), Shown("HistoryPage"), Shown("HistoryDescription")));
     }
 
     [Fact]
@@ -84,6 +94,18 @@ public class StoryTests : Play
         Frames(60 * 60);
         Assert.Equal(2, SystemManager<TimeManagement>().TimeStatesRef);
         Assert.Null(SpriteOf("Noon"));
+
+        // A while in the other dimensions, lit as by day, still lets the night put the lamp out.
+        Hold(KeyCode.RightArrow, 45);
+        Press(KeyCode.Z);
+        Talk();
+        Press(KeyCode.Space);
+        Press(KeyCode.Space, 2);
+        Press(KeyCode.Space);
+        Assert.Equal(0, Dimension);
+        while (SystemManager<TimeManagement>().TimeStatesRef != 3) { Frames(60); }
+        Frames(60 * 21);
+        Assert.Null(SpriteOf("Lamp"));
     }
 
     [Fact]
@@ -163,7 +185,22 @@ public class StoryTests : Play
         Assert.Equal(("砂時計", "", "2 / 2"), (Shown("ItemWindow0"), Shown("ItemWindow1"), Shown("ItemPage")));
         Press(KeyCode.DownArrow);
         Assert.Equal("昼の人にもらった砂時計。", Shown("ItemText"));
+        Press(KeyCode.Z);
+        Press(KeyCode.X);
+        Assert.Equal(("2 / 2", "昼の人にもらった砂時計。"), (Shown("ItemPage"), Shown("ItemText")));
         Press(KeyCode.LeftArrow);
         Assert.Equal("1 / 2", Shown("ItemPage"));
+
+        // From the fifth row, paging right lands on the last page's only row; breaking that item
+        // brings the list back to one page.
+        for (int i = 0; i < 4; i++) { Press(KeyCode.DownArrow); }
+        Press(KeyCode.RightArrow);
+        Assert.Equal(("2 / 2", "昼の人にもらった砂時計。"), (Shown("ItemPage"), Shown("ItemText")));
+        Press(KeyCode.Z);
+        Choose(1);
+        Assert.Equal(new[] { "砂時計を壊した。" }, Talk());
+        Press(KeyCode.X);
+        Press(KeyCode.Z);
+        Assert.Equal(("1 / 1", "古い鍵"), (Shown("ItemPage"), Shown("ItemWindow4")));
     }
 }
