@@ -302,12 +302,12 @@ public class AroundNpcDetection : MonoBehaviour
     /// </summary>
     public void NpcReLoad(int lostNpcId)
     {
-        List<GameObject> numAftrNpcs = new List<GameObject> (npcs);
+        List<GameObject> remainingNpcs = new List<GameObject> (npcs);
         for(int i = 0; i < npcStates.Count; i++)
         {
             if(npcStates[i].IdRef == lostNpcId)
             {
-                numAftrNpcs.RemoveAt(i);
+                remainingNpcs.RemoveAt(i);
                 npcStates.RemoveAt(i);
                 npcColliders.RemoveAt(i);
                 ballManagements_npc.RemoveAt(i);
@@ -317,7 +317,7 @@ public class AroundNpcDetection : MonoBehaviour
                 if (ballTargetNpcNum >= i && ballTargetNpcNum > 0) { ballTargetNpcNum--; }
             }
         }
-        npcs = numAftrNpcs.ToArray();
+        npcs = remainingNpcs.ToArray();
     }
     public bool NpcExistCheck(int id)
     {

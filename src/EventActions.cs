@@ -129,8 +129,8 @@ public class EventActions : MonoBehaviour
             textViewManagement.uniqueTextCheck = true;
             soundEffectManagement.SoundEffectPlay(12);
 
-            string[] npcTextUseData;
-            int[] dimensionChangeNum;
+            string[] connectNpcTexts;
+            int[] connectNpcIds;
 
             //itemClass
             itemClass.item getItem = new itemClass.item();
@@ -138,18 +138,18 @@ public class EventActions : MonoBehaviour
             //コピーのteam[(orgGetNum * 10) + 1]、使うパラメータはこの中にしか含まれていない
             string[] teamItemUseData = itemDateLoad.ItemDateRef(orgGetItemId);
 
-            // Columns 1 to 12 hold three variants each of name, text, answer name and answer text.
-            string[] itemName = { teamItemUseData[1], teamItemUseData[2], teamItemUseData[3] };
-            string[] itemText = { teamItemUseData[4], teamItemUseData[5], teamItemUseData[6] };
-            string[] answerName = { teamItemUseData[7], teamItemUseData[8], teamItemUseData[9] };
-            string[] answerText = { teamItemUseData[10], teamItemUseData[11], teamItemUseData[12] };
-            string itemGetDiscription = teamItemUseData[13];
-            npcTextUseData = teamItemUseData[14].Split('/');
+            // Columns 1 to 12 hold three variants each of name, krack name, text and krack text.
+            string[] itemNames = { teamItemUseData[1], teamItemUseData[2], teamItemUseData[3] };
+            string[] krackNames = { teamItemUseData[4], teamItemUseData[5], teamItemUseData[6] };
+            string[] itemSentences = { teamItemUseData[7], teamItemUseData[8], teamItemUseData[9] };
+            string[] krackSentences = { teamItemUseData[10], teamItemUseData[11], teamItemUseData[12] };
+            string krackEffectDate = teamItemUseData[13];
+            connectNpcTexts = teamItemUseData[14].Split('/');
             // Column 14 is a slash-separated list of integers; any non-numeric part throws.
-            dimensionChangeNum = npcTextUseData.Select(int.Parse).ToArray();
+            connectNpcIds = connectNpcTexts.Select(int.Parse).ToArray();
 
-            getItem.ItemDateIn(orgGetItemId, npcId, itemName, itemText, answerName, answerText,0,
-                itemGetDiscription, dimensionChangeNum);
+            getItem.ItemDateIn(orgGetItemId, npcId, itemNames, krackNames, itemSentences, krackSentences,0,
+                krackEffectDate, connectNpcIds);
 
             itemStocker.ItemGet(getItem);
 

@@ -370,7 +370,7 @@ public class FadeFilter : MonoBehaviour
         fadeMode = 0;           //フェードを一段階目から開始させる
         fadeType = type;
 
-        float i = 0;
+        float clearAlpha = 0;
 
         methodData = methodType;    //フェード後に呼び出すメソッドを指定
 
@@ -379,11 +379,11 @@ public class FadeFilter : MonoBehaviour
         {
             // 0.35 matches the alpha floor used when fading in, so the layer starts already at its
             // resting value.
-            i = 0.35f;
+            clearAlpha = 0.35f;
         }
         else//フェードイン後
         {
-            i = 1;
+            clearAlpha = 1;
         }
 
         //フェードの色を指定
@@ -391,13 +391,13 @@ public class FadeFilter : MonoBehaviour
         {
             // Fill amounts are not reset here; the fill the images already have is where the fade
             // starts.
-            fade1_Image.color = new Color(1f, 1f, 1f, i);
-            fade2_Image.color = new Color(1f, 1f, 1f, i);
+            fade1_Image.color = new Color(1f, 1f, 1f, clearAlpha);
+            fade2_Image.color = new Color(1f, 1f, 1f, clearAlpha);
         }
         else//黒
         {
-            fade1_Image.color = new Color(0f, 0f, 0f, i);
-            fade2_Image.color = new Color(0f, 0f, 0f, i);
+            fade1_Image.color = new Color(0f, 0f, 0f, clearAlpha);
+            fade2_Image.color = new Color(0f, 0f, 0f, clearAlpha);
         }
 
         fadeCheck = true;       //フェードを始めるぞ

@@ -138,22 +138,22 @@ public class ItemDateLoad : MonoBehaviour
     /// </summary>
     public string AnswerTextRef(int itemId, bool krack)
     {
-        string answerName = string.Empty;
+        string answerText = string.Empty;
         for (int i = 1; i < itemDates.Count; i++)
         {
             if (int.Parse(itemDates[i][0]) == itemId)
             {
                 if (krack)
                 {
-                    answerName = itemDates[i][18];
+                    answerText = itemDates[i][18];
                 }
                 else
                 {
-                    answerName = itemDates[i][17];
+                    answerText = itemDates[i][17];
                 }
                 break;
             }
         }
-        return answerName;
+        return answerText;
     }
 }

@@ -762,7 +762,7 @@ public class MenuWindowManager : MonoBehaviour
     }
 
     /// <summary>
-    /// History values come in pairs of answer id and plus flag, so a page of 10 values shows 5
+    /// History values come in pairs of answer id and krack flag, so a page of 10 values shows 5
     /// rows. For example, 7 values left on a page give 7 / 2 = 3 rows.
     /// </summary>
     public void historyReLoad()
@@ -775,19 +775,19 @@ public class MenuWindowManager : MonoBehaviour
         {
             cursorMoveRange[5] = 5;
         }
-        bool isPlus = false;
+        bool krack = false;
         for (int i = 0; i < 10; i += 2)
         {
             if (i < historyManagement.historyItemDataRef.Count - historyPageNum * 10)
             {
-                // The value after each id is its flag. 1 selects the plus variant of the answer.
+                // The value after each id is its flag. 1 selects the krack variant of the answer.
                 if(historyManagement.historyItemDataRef[i + 1 + historyPageNum * 10] == 1)
                 {
-                    isPlus = true;
+                    krack = true;
                 }
                 // i steps 0, 2, 4, 6, 8, and i - i / 2 turns that into rows 0 to 4.
-                historyNames[i - i/2].text = itemDateLoad.AnswerNameRef(historyManagement.historyItemDataRef[i + historyPageNum * 10],isPlus);
-                isPlus = false;
+                historyNames[i - i/2].text = itemDateLoad.AnswerNameRef(historyManagement.historyItemDataRef[i + historyPageNum * 10],krack);
+                krack = false;
             }
             else
             {
@@ -1193,14 +1193,14 @@ public class MenuWindowManager : MonoBehaviour
             }
             if(menuMode == 5)
             {
-                bool isplus = false;
+                bool krack = false;
                 // Example: row 2 on page index 1 reads the id at 2 * 2 + 10 = 14 and the flag at
                 // 15.
                 if (historyManagement.historyItemDataRef[selectMode*2 + 1 + historyPageNum * 10] == 1)
                 {
-                    isplus = true;
+                    krack = true;
                 }
-                historyDescription.text = itemDateLoad.AnswerTextRef(historyManagement.historyItemDataRef[selectMode*2 + historyPageNum * 10],isplus);
+                historyDescription.text = itemDateLoad.AnswerTextRef(historyManagement.historyItemDataRef[selectMode*2 + historyPageNum * 10],krack);
             }
             
             

@@ -33,7 +33,7 @@ public class NpcSummaryStates : MonoBehaviour
 	public NpcStates NpcStatesPartRef(int idNum)
 	{
 		// This is a linear search by id. With no match, it returns the NPC found by the previous
-		// call, or null if there has been none.
+		// call, or null if there has been npcStates.
 		for (int i = 0; i < allNpcStatesArray.Length; i++)
 		{
 			if (allNpcStatesArray[i].IdRef == idNum)
@@ -51,10 +51,10 @@ public class NpcSummaryStates : MonoBehaviour
 		// Each NPC's seen flags are saved first, then "id/flag/" pairs plus a trailing 0, for
 		// example "1001/3/1002/1/0".
 		string str = string.Empty;
-		foreach (NpcStates none in allNpcStatesArray)
+		foreach (NpcStates npcStates in allNpcStatesArray)
 		{
-			none.serchSave();
-			str += (none.IdRef.ToString() + "/" + none.flgRef.ToString() + "/");
+			npcStates.serchSave();
+			str += (npcStates.IdRef.ToString() + "/" + npcStates.flgRef.ToString() + "/");
 		}
 		str += "0";
 		PlayerPrefs.SetString("npcData",str);
@@ -64,20 +64,20 @@ public class NpcSummaryStates : MonoBehaviour
 	public void NpcDateSaving_Irregular()
 	{
 		string str = string.Empty;
-		foreach (NpcStates none in allNpcStatesArray)
+		foreach (NpcStates npcStates in allNpcStatesArray)
 		{
 			// Only four-digit ids are kept here, and id 1001 is always stored with flag 6.
-			if(none.IdRef.ToString().Length == 4)
+			if(npcStates.IdRef.ToString().Length == 4)
 			{
-				none.serchSave();
-				str += none.IdRef.ToString();
-				if(none.IdRef == 1001)
+				npcStates.serchSave();
+				str += npcStates.IdRef.ToString();
+				if(npcStates.IdRef == 1001)
 				{
 					str += "/6/";
 				}
 				else
 				{
-					str += ("/" + none.flgRef.ToString() + "/");
+					str += ("/" + npcStates.flgRef.ToString() + "/");
 				}
 					
 			}
@@ -96,9 +96,9 @@ public class NpcSummaryStates : MonoBehaviour
 		// which fails to parse.
 		int[] npcData = orgdata.Select(int.Parse).ToArray();
 
-		foreach(NpcStates none in  allNpcStatesArray)
+		foreach(NpcStates npcStates in  allNpcStatesArray)
 		{
-			none.StatesLoad(npcData);
+			npcStates.StatesLoad(npcData);
 		}
 	}
 
@@ -108,18 +108,18 @@ public class NpcSummaryStates : MonoBehaviour
 		// The array is rebuilt from the NpcStates found in the scene, so NPCs that are inactive at
 		// this point are left out.
 		allNpcStatesArray = FindObjectsOfType<NpcStates>();
-		foreach (NpcStates none in allNpcStatesArray)
+		foreach (NpcStates npcStates in allNpcStatesArray)
 		{
-			none.npcStatesReset();
+			npcStates.npcStatesReset();
 		}
 	}
 
 	//ディメンションスプライト変更
 	public void NpcSpriteChange_Dimension(int dimensionNum)
 	{
-		foreach (NpcStates none in allNpcStatesArray)
+		foreach (NpcStates npcStates in allNpcStatesArray)
 		{
-			none.SpriteChange(dimensionNum);
+			npcStates.SpriteChange(dimensionNum);
 		}
 	}
 }

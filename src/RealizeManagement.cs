@@ -66,14 +66,14 @@ public class RealizeManagement : MonoBehaviour
                 // must line up with realizes_Appaer; the first match in range wins.
                 for (int i = 0; i < realizes_Appaer.Length; i++)
                 {
-                    GameObject selectNum = realizes_Appaer[i];
+                    GameObject realizeObj = realizes_Appaer[i];
                     if (int.Parse(dimension_ap[i][dimensionManagement.nowDimensionRef]) == 1)
                     {
-                        float distance = Vector2.Distance(player.transform.position, selectNum.transform.position);
+                        float distance = Vector2.Distance(player.transform.position, realizeObj.transform.position);
                         if (distance < checkDistance && exist_ap[i] == 1)
                         {
                             speechBalManagement_Player.BalOpen(4, 1);
-                            targetRealize = selectNum;
+                            targetRealize = realizeObj;
                             targetNum = i;
                             break;
                         }
@@ -91,9 +91,9 @@ public class RealizeManagement : MonoBehaviour
         textViewManagement.realizeCheck = true;
         speechBalManagement_Player.BalClose();
         int i = 0;
-        foreach (GameObject selectNum in realizes_Appaer)
+        foreach (GameObject realizeObj in realizes_Appaer)
         {
-            if (selectNum == targetRealize)
+            if (realizeObj == targetRealize)
             {
                 // Already-inspected ids allow skipping the text; first inspections are recorded
                 // instead.
@@ -157,15 +157,15 @@ public class RealizeManagement : MonoBehaviour
     /// </summary>
     public GameObject realizeObjPartRef_ap(int id)
     {
-        GameObject unityProvisionalObj = null;
+        GameObject realizeObj = null;
         for (int i = 0; i < realizeId_ap.Count; i++)
         {
             if (realizeId_ap[i] == id)
             {
-                unityProvisionalObj = realizes_Appaer[i];
+                realizeObj = realizes_Appaer[i];
             }
         }
-        return unityProvisionalObj;
+        return realizeObj;
     }
     public void ballOpen_Player(int color, int sprite)
     {
@@ -244,18 +244,18 @@ public class RealizeManagement : MonoBehaviour
         realizeIds_sc += "-1";
         PlayerPrefs.SetString("saveData_sc", realizeIds_sc);
         string serchedIds_ap = string.Empty;
-        foreach (int save_sc in serched_ap)
+        foreach (int serchedId in serched_ap)
         {
-            serchedIds_ap = serchedIds_ap + save_sc.ToString() + "/";
+            serchedIds_ap = serchedIds_ap + serchedId.ToString() + "/";
         }
         // Trailing "0" avoids an empty string, which int.Parse could not read; RealizeLoad strips
         // the 0 again, so id 0 cannot be recorded as inspected.
         serchedIds_ap += "0";
         PlayerPrefs.SetString("serchSaveData_ap", serchedIds_ap);
         string serchedIds_sc = string.Empty;
-        foreach (int save_sc in serched_sc)
+        foreach (int serchedId in serched_sc)
         {
-            serchedIds_sc = serchedIds_sc + save_sc.ToString() + "/";
+            serchedIds_sc = serchedIds_sc + serchedId.ToString() + "/";
         }
         serchedIds_sc += "0";
         PlayerPrefs.SetString("serchSaveData_sc", serchedIds_sc);
@@ -269,11 +269,11 @@ public class RealizeManagement : MonoBehaviour
         {
             // Steps by two over id/exist pairs; the trailing -1 ends the list unpaired and is
             // never read as an id.
-            for (int id = 0; id < changeData_ap.Count; id += 2)
+            for (int i = 0; i < changeData_ap.Count; i += 2)
             {
-                if(changeData_ap[id] == loadIds_ap)
+                if(changeData_ap[i] == loadIds_ap)
                 {
-                    exist_ap.Add(changeData_ap[id + 1]);
+                    exist_ap.Add(changeData_ap[i + 1]);
                     break;
                 }
             }
@@ -284,11 +284,11 @@ public class RealizeManagement : MonoBehaviour
         exist_sc.Clear();
         foreach (int loadIds_sc in realizeId_sc)
         {
-            for (int id = 0; id < changeData_sc.Count; id += 2)
+            for (int i = 0; i < changeData_sc.Count; i += 2)
             {
-                if (changeData_sc[id] == loadIds_sc)
+                if (changeData_sc[i] == loadIds_sc)
                 {
-                    exist_sc.Add(changeData_sc[id + 1]);
+                    exist_sc.Add(changeData_sc[i + 1]);
                     break;
                 }
             }
