@@ -326,8 +326,7 @@ public class AroundNpcDetection : MonoBehaviour
         {
             idList.Add(npc.IdRef);
         }
-        bool exist = idList.Any(value => value == id);
-        return exist;
+        return idList.Any(value => value == id);
     }
     /// <summary>
     /// Returns a point one unit below "Save1", or the origin if there is no such save point.

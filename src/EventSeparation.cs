@@ -212,14 +212,14 @@ public class EventSeparation : MonoBehaviour
     //int型を返す
     int IntParameter(string date)
     {
-        // Throws on a missing or non-numeric argument; float.Parse reads a dot as the decimal
-        // separator whatever the machine's culture.
+        // Throws on a missing or non-numeric argument.
         return int.Parse(date.Substring(3));
     }
 
     //float型を返す
     float FloatParameter(string date)
     {
+        // Reads a dot as the decimal separator whatever the machine's culture.
         return float.Parse(date.Substring(3), CultureInfo.InvariantCulture);
     }
 

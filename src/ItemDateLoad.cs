@@ -32,8 +32,7 @@ public class ItemDateLoad : MonoBehaviour
             // There is no break, so with duplicate ids the last matching row wins.
             if (itemDates[i][0] == itemId.ToString())
             {
-                var protoUseItemDate = new List<string>(itemDates[i]);
-                useItemDates = protoUseItemDate.ToArray();
+                useItemDates = itemDates[i].ToArray();
             }
         }
         return useItemDates;

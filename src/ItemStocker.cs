@@ -18,8 +18,7 @@ public class ItemStocker : MonoBehaviour
     }
     public bool PartItemHaveCheck(int itemId)
     {
-        bool itemHaveCheck = itemList.Any(value => value.ItemIdRef == itemId);
-        return itemHaveCheck;
+        return itemList.Any(value => value.ItemIdRef == itemId);
     }
     public List<itemClass.item> itemStockRef
     {

@@ -275,8 +275,7 @@ public class NpcStates : MonoBehaviour
 	{
 		// When the current flag is one of the lost flags, detection is told first and then the
 		// object deactivates.
-		bool checker = lostFlgs.Any(value => value == flg);
-		if(checker)
+		if(lostFlgs.Any(value => value == flg))
 		{
 			aroundNpcDetection.NpcReLoad(myId);
 			gameObject.SetActive(false);
@@ -414,8 +413,7 @@ public class NpcStates : MonoBehaviour
 	public bool NpcKeepCheck()
 	{
 		// True exactly when the collider is enabled, which SpriteChange ties to being visible.
-		bool combiner = true;
-		return combiner == npcCollider.enabled;
+		return npcCollider.enabled;
 	}
 
 	public void PosChange()
